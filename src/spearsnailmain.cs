@@ -58,6 +58,7 @@ public partial class spearsnailmain : BaseUnityPlugin
                     if (MultiplayerUnlocks.CreatureUnlockList.Contains(SandboxUnlockID.SpearSnail))
                         MultiplayerUnlocks.CreatureUnlockList.Remove(SandboxUnlockID.SpearSnail);
                     SandboxUnlockID.UnregisterValues();
+                    CustomTemplates.UnregisterValues();
                     return;
                 }
             }
