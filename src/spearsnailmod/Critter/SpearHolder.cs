@@ -329,7 +329,7 @@ namespace spearsnail
 
                 
                 }
-            if (spearSnailData.shotTimer < 1 && spearSnailData.boptimer <= 0 || spearSnailData.spearCount == 0)
+            if (spearSnailData.shotTimer > 0 && spearSnailData.boptimer <= 0 || spearSnailData.spearCount == 0)
             {
                 spearSnailData.shotTimer--;
                 self.AI.scared = 0f;
