@@ -10,8 +10,8 @@ var rainWorld = new RainWorld();
 rainWorld.OnModsInit(); // as the game does
 
 var game = new RainWorldGame();
-var world = new World(game, new Region("SU"));
-world.abstractRooms.Add(new AbstractRoom("SU_A01", 0));
+var world = new World(new Region("SU"));
+world.abstractRooms.Add(new AbstractRoom("SU_A01"));
 var room = new Room(game, world, world.abstractRooms[0]) { floor = 2, waterLevel = 4 };
 new RoomCamera(room);
 Creature Spawn(CreatureTemplate.Type type, int x, int y)

@@ -9,7 +9,6 @@ public class AbstractPhysicalObject(World world, PhysicalObject realizedObject, 
     public World world = world;
     public PhysicalObject realizedObject = realizedObject;
     public WorldCoordinate pos = pos;
-    public EntityID ID = ID;
     public virtual void Realize() { }
     public void RealizeInRoom() { Realize(); realizedObject.PlaceInRoom(world.GetAbstractRoom(pos).realizedRoom); }
 }

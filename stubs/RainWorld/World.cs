@@ -18,9 +18,8 @@ public class RainWorldGame
 
 public class Region(string name) { public string name = name; }
 
-public class World(RainWorldGame game, Region region)
+public class World(Region region)
 {
-    public RainWorldGame game = game;
     public Region region = region;
     public List<AbstractRoom> abstractRooms = new();
     public AbstractRoom GetAbstractRoom(WorldCoordinate pos) => abstractRooms[pos.room];
@@ -28,10 +27,9 @@ public class World(RainWorldGame game, Region region)
 
 public record struct WorldCoordinate(int room, int x, int y, int abstractNode);
 
-public class AbstractRoom(string name, int index)
+public class AbstractRoom(string name)
 {
     public string name = name;
-    public int index = index;
     public Room realizedRoom;
     public List<AbstractPhysicalObject> entities = new();
     public void AddEntity(AbstractPhysicalObject entity) => entities.Add(entity);
