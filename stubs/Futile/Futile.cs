@@ -33,7 +33,7 @@ public class FNode
 {
     public FContainer container;
     public float x, y, rotation, scaleX = 1f, scaleY = 1f, alpha = 1f;
-    public float scale { get => scaleX; set => scaleX = scaleY = value; }
+    public float scale { set => scaleX = scaleY = value; }
     public void MoveInFrontOfOtherNode(FNode other) => MoveBeside(other, 1);
     public void MoveBehindOtherNode(FNode other) => MoveBeside(other, 0);
     void MoveBeside(FNode other, int after)
