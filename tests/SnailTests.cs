@@ -29,6 +29,7 @@ public class SnailTests
 
         // Cooldown: no new spear while it runs (240 to 400 frames), then one grows for a new threat.
         Assert.Equal(0, Count(Host.Run(room, 230), "SM_Spear_Pull"));
+        Assert.Single(room.updateList.OfType<Spear>()); // one click, one needle
         Host.Spawn(room, CreatureTemplate.Type.BlueLizard, 10, 15);
         Assert.NotEqual(0, Count(Host.Run(room, 200), "SM_Spear_Pull"));
     }

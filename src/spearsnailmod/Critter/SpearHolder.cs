@@ -429,6 +429,7 @@ namespace spearsnail
                 spear.setRotation = throwDir;
                 self.grasps[0].Release();
                 spearSnailData.spearProgress = 0;
+                spearSnailData.boptimer = 0;
                    
             }           
             
