@@ -207,7 +207,7 @@ public class SnailGraphics(PhysicalObject ow) : GraphicsModule(ow)
         AddToContainer(sLeaser, rCam, null);
     }
     public override void DrawSprites(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos) => On.SnailGraphics._DrawSprites.Invoke(this, sLeaser, rCam, timeStacker, camPos);
-    public void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner) => On.SnailGraphics._AddToContainer.Invoke(this, sLeaser, rCam, newContatiner);
+    public void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer) => On.SnailGraphics._AddToContainer.Invoke(this, sLeaser, rCam, newContainer);
 }
 
 public class Weapon(AbstractPhysicalObject abstractPhysicalObject) : PhysicalObject(abstractPhysicalObject)
@@ -264,7 +264,7 @@ public class Spear : Weapon, IDrawable
     {
         (sLeaser.sprites[0].x, sLeaser.sprites[0].y, sLeaser.sprites[0].color) = (firstChunk.pos.x - camPos.x, firstChunk.pos.y - camPos.y, color);
     }
-    public void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner) => RoomCamera.AddSprites(sLeaser, rCam, newContatiner ?? rCam.ReturnFContainer("Items"));
+    public void AddToContainer(RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer) => RoomCamera.AddSprites(sLeaser, rCam, newContainer ?? rCam.ReturnFContainer("Items"));
 }
 
 // The cord that ties a shot needle to its maker; the stand-in only keeps it in the room.

@@ -111,9 +111,9 @@ namespace On
         public delegate void orig_DrawSprites(global::SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos); public delegate void hook_DrawSprites(orig_DrawSprites orig, global::SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos);
         public static event hook_DrawSprites DrawSprites { add => _DrawSprites.Add(value); remove => _DrawSprites.Remove(value); }
         internal static readonly Hook<orig_DrawSprites, hook_DrawSprites> _DrawSprites = new((self, sLeaser, rCam, timeStacker, camPos) => { });
-        public delegate void orig_AddToContainer(global::SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner); public delegate void hook_AddToContainer(orig_AddToContainer orig, global::SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner);
+        public delegate void orig_AddToContainer(global::SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer); public delegate void hook_AddToContainer(orig_AddToContainer orig, global::SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer);
         public static event hook_AddToContainer AddToContainer { add => _AddToContainer.Add(value); remove => _AddToContainer.Remove(value); }
-        internal static readonly Hook<orig_AddToContainer, hook_AddToContainer> _AddToContainer = new((self, sLeaser, rCam, newContatiner) => RoomCamera.AddSprites(sLeaser, rCam, newContatiner));
+        internal static readonly Hook<orig_AddToContainer, hook_AddToContainer> _AddToContainer = new((self, sLeaser, rCam, newContainer) => RoomCamera.AddSprites(sLeaser, rCam, newContainer));
     }
 }
 

@@ -116,14 +116,14 @@ namespace spearsnail
             }
         }
 
-        private void SnailGraphics_AddToContainer(On.SnailGraphics.orig_AddToContainer orig, SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContatiner)
+        private void SnailGraphics_AddToContainer(On.SnailGraphics.orig_AddToContainer orig, SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, FContainer newContainer)
         {
-            orig.Invoke(self, sLeaser, rCam, newContatiner);
+            orig.Invoke(self, sLeaser, rCam, newContainer);
             if (self.snail.Template.type == CustomTemplates.SpearSnail && sLeaser.sprites.Length == 11)
             {
-                FContainer hm = rCam.ReturnFContainer("Midground");
-                hm.AddChild(sLeaser.sprites[9]);
-                hm.AddChild(sLeaser.sprites[10]);
+                FContainer midground = rCam.ReturnFContainer("Midground");
+                midground.AddChild(sLeaser.sprites[9]);
+                midground.AddChild(sLeaser.sprites[10]);
             }
             }
         private void SnailGraphics_DrawSprites(On.SnailGraphics.orig_DrawSprites orig, SnailGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)

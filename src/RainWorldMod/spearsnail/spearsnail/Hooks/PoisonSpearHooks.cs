@@ -86,16 +86,16 @@ namespace spearsnail
             }
             if (self.IsNeedle && self.GetSpearData().spearColor != null)
             {
-                float num21 = (float)self.spearmasterNeedle_fadecounter / (float)self.spearmasterNeedle_fadecounter_max;
+                float fade = (float)self.spearmasterNeedle_fadecounter / (float)self.spearmasterNeedle_fadecounter_max;
                 if (self.spearmasterNeedle_hasConnection)
                 {
-                    num21 = 1f;
+                    fade = 1f;
                 }
-                if (num21 < 0.01f)
+                if (fade < 0.01f)
                 {
-                    num21 = 0.01f;
+                    fade = 0.01f;
                 }
-                UnityEngine.Color color = UnityEngine.Color.Lerp(self.GetSpearData().spearColor, self.color, 1f - num21);
+                UnityEngine.Color color = UnityEngine.Color.Lerp(self.GetSpearData().spearColor, self.color, 1f - fade);
                 UnityEngine.Color gradient = UnityEngine.Color.Lerp(color, self.GetSpearData().spearGradient, self.GetSpearData().poisonAmount);
                 sLeaser.sprites[0].color = color;
                 if (sLeaser.sprites.Length > 1 && !self.bugSpear && self.IsNeedle)
