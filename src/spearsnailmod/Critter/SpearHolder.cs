@@ -56,7 +56,6 @@ namespace spearsnail
           
             if (self.Template.type == CustomTemplates.SpearSnail)
             {
-                AbstractCreature absray = self.abstractCreature;
                 var spearSnailData = snailDataCWT.GetOrCreateValue(self);
                
             }
@@ -68,7 +67,6 @@ namespace spearsnail
             if (self.snail.Template.type == CustomTemplates.SpearSnail)
             {
                 float d = 0;
-                var spearSnailData = snailDataCWT.GetOrCreateValue(self.snail);
                 if (self.snail.room.aimap.getAItile(pos).floorAltitude > 5)
                 {
                     d += 100f;
@@ -399,8 +397,6 @@ namespace spearsnail
         {
             SpearSnailData spearSnailData = snailDataCWT.GetOrCreateValue(self);
             Vector2 snailTailTip = ((self.graphicsModule as SnailGraphics).tail as BodyPart).pos;
-            Vector2 snailrotation = self.bodyChunks[1].Rotation;
-            Vector2 snailvelocity = self.bodyChunks[1].vel;
             if (self.grasps[0] != null && !self.dead && spearSnailData.spearCount != 0)
             {
 
@@ -437,16 +433,7 @@ namespace spearsnail
 
         public Vector2 getTarget(Snail self)
         {
-          
-
-             Vector2 snailpos = self.mainBodyChunk.pos;
-
-          
-
-            Vector2 snailrotation = self.bodyChunks[1].Rotation;
-            Vector2 snailvelocity = self.bodyChunks[1].vel;
             Vector2 target = self.mainBodyChunk.pos;
-            Vector2 trackertarget = target;
             float highestCreatureUnease = 0;
             for (int i = 0; i < self.AI.tracker.CreaturesCount; i++)
             {

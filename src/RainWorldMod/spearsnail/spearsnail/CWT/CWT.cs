@@ -4,7 +4,6 @@ using static System.Net.Mime.MediaTypeNames;
 using Color = UnityEngine.Color;
 
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 namespace spearsnail
 {

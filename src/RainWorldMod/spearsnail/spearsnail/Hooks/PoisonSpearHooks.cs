@@ -5,7 +5,6 @@ using System;
 using Color = UnityEngine.Color;
 
 using UnityEngine;
-using System.Runtime.CompilerServices;
 using static UnityEngine.Random;
 
 namespace spearsnail
@@ -78,15 +77,13 @@ namespace spearsnail
 
             }
             orig(self, sLeaser, rCam, timeStacker, camPos);
-            SpearCWT.SpearData w;
-            SpearCWT.spearDataCWT.TryGetValue(self, out w);
             if(self.IsNeedle && self.GetSpearData().creator == null)
             {
                 self.GetSpearData().spearColor = sLeaser.sprites[0].color;
             }
             if (self.IsNeedle && self.GetSpearData().spearColor != null)
             {
-                float fade = (float)self.spearmasterNeedle_fadecounter / (float)self.spearmasterNeedle_fadecounter_max;
+                float fade = (float)self.spearmasterNeedle_fadecounter / self.spearmasterNeedle_fadecounter_max;
                 if (self.spearmasterNeedle_hasConnection)
                 {
                     fade = 1f;
